@@ -72,6 +72,6 @@ static void Show()
         var image = g.GetComponent<Image>();
         if (sprite != null && sprite.enabled) Console.WriteLine($"  {g.name} at {g.transform.position}");
         if (text != null && text.color.a > 0) Console.WriteLine($"  {g.name}: \"{text.text}\"");
-        if (image != null && image.color.a > 0) Console.WriteLine($"  {g.name}: image {image.sprite?.name}");
+        if (image != null && image.color.a > 0) Console.WriteLine($"  {g.name}: image {image.sprite?.name}".TrimEnd());
     }
 }

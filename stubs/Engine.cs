@@ -185,8 +185,8 @@ namespace UnityEngine
 
             foreach (var (a, b) in touching.Where(pair => !now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger)))
             {
-                if (a.gameObject) SendAll(a.gameObject, "OnTriggerExit2D", b);
-                if (b.gameObject) SendAll(b.gameObject, "OnTriggerExit2D", a);
+                if (a.gameObject != null) SendAll(a.gameObject, "OnTriggerExit2D", b);
+                if (b.gameObject != null) SendAll(b.gameObject, "OnTriggerExit2D", a);
             }
             touching = now;
         }
