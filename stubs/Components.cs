@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public Color backgroundColor;
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public static Camera main => FindObjectOfType<Camera>();
