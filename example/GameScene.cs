@@ -18,6 +18,7 @@ public static class GameScene
     {
         var g = new GameObject(name, types);
         g.transform.SetParent(parent);
+        if (g.GetComponent<SpriteRenderer>() is SpriteRenderer sprite) sprite.sprite = new Sprite(name);
         return g;
     }
 
@@ -46,12 +47,7 @@ public static class GameScene
         tween.duration = duration;
     }
 
-    static GameObject Prefab(string name, params Type[] types)
-    {
-        var g = new GameObject(name, types).AsPrefab();
-        if (g.GetComponent<SpriteRenderer>() is SpriteRenderer sprite) sprite.sprite = new Sprite(name);
-        return g;
-    }
+    static GameObject Prefab(string name, params Type[] types) => Make(name, null, types).AsPrefab();
 
     static GameObject PowerUp(string name, string flag, GameObject particles, AudioClip picked)
     {
@@ -97,7 +93,6 @@ public static class GameScene
 
         var bit = Make("Bit", null, typeof(SpriteRenderer), typeof(TrailRenderer), typeof(BoxCollider2D), typeof(BitController), typeof(DynamicObject));
         bit.tag = "Player";
-        bit.GetComponent<SpriteRenderer>().sprite = new Sprite("Bit");
         bit.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
         var controller = bit.GetComponent<BitController>();
         controller.speed = 5;
@@ -117,7 +112,6 @@ public static class GameScene
 
         var point = Make("Point", null, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Points));
         point.transform.position = new Vector3(3, 2, 0);
-        point.GetComponent<SpriteRenderer>().sprite = new Sprite("Point");
         point.GetComponent<CircleCollider2D>().isTrigger = true;
         point.GetComponent<CircleCollider2D>().radius = 0.3f;
         point.GetComponent<Points>().destroyParticles = pickParticles;
