@@ -112,9 +112,11 @@ public class Manager : MonoBehaviour
             highscoreText.text = string.Empty;
             shighscoreText.text = string.Empty;
         }
-
-        highscoreText.text = "Best: " + ZPlayerPrefs.GetFloat("HighScore").ToString();
-        shighscoreText.text = "Best: " + ZPlayerPrefs.GetFloat("HighScore").ToString();
+        else
+        {
+            highscoreText.text = "Best: " + ZPlayerPrefs.GetFloat("HighScore").ToString();
+            shighscoreText.text = "Best: " + ZPlayerPrefs.GetFloat("HighScore").ToString();
+        }
 
     }
 
@@ -336,17 +338,26 @@ public class Manager : MonoBehaviour
     IEnumerator DifficultyUpdater()
     {
         yield return new WaitForSeconds(15);
-        FindObjectOfType<EnemiesSpawner>().CancelInvoke("Spawn");
-        FindObjectOfType<EnemiesSpawner>().spawnTime = 1.2f;
-        FindObjectOfType<EnemiesSpawner>().StartSpawn();
+        foreach (EnemiesSpawner spawner in FindObjectsOfType<EnemiesSpawner>())
+        {
+            spawner.CancelInvoke("Spawn");
+            spawner.spawnTime = 1.2f;
+            spawner.StartSpawn();
+        }
         yield return new WaitForSeconds(20);
-        FindObjectOfType<EnemiesSpawner>().CancelInvoke("Spawn");
-        FindObjectOfType<EnemiesSpawner>().spawnTime = 0.9f;
-        FindObjectOfType<EnemiesSpawner>().StartSpawn();
+        foreach (EnemiesSpawner spawner in FindObjectsOfType<EnemiesSpawner>())
+        {
+            spawner.CancelInvoke("Spawn");
+            spawner.spawnTime = 0.9f;
+            spawner.StartSpawn();
+        }
         yield return new WaitForSeconds(25);
-        FindObjectOfType<EnemiesSpawner>().CancelInvoke("Spawn");
-        FindObjectOfType<EnemiesSpawner>().spawnTime = 0.6f;
-        FindObjectOfType<EnemiesSpawner>().StartSpawn();
+        foreach (EnemiesSpawner spawner in FindObjectsOfType<EnemiesSpawner>())
+        {
+            spawner.CancelInvoke("Spawn");
+            spawner.spawnTime = 0.6f;
+            spawner.StartSpawn();
+        }
         StopCoroutine("DifficultyUpdater");
     }
 

@@ -23,13 +23,12 @@ public class Points : MonoBehaviour {
 
     private IEnumerator NewPoint()
     {
-        GetComponent<CircleCollider2D>().enabled = true;
-        GetComponent<SpriteRenderer>().enabled = true;
-
         transform.position = new Vector3(UnityEngine.Random.Range(-7, 7), UnityEngine.Random.Range(4, -4), 0);
 
         yield return new WaitForSeconds(0.5f);
 
+        GetComponent<CircleCollider2D>().enabled = true;
+        GetComponent<SpriteRenderer>().enabled = true;
         GetComponent<DOTweenAnimation>().DOPlayById("Spawned");
         GetComponent<DOTweenAnimation>().DORestartById("Spawned");
         StopCoroutine("NewPoint");

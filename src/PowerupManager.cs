@@ -28,6 +28,8 @@ public class PowerupManager : MonoBehaviour {
     {
         if (col.gameObject.tag == "Player")
         {
+            CancelInvoke("DeathTime");
+
             if (isMultiplier == true)
             {
                 StartCoroutine("Multiplier");

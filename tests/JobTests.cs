@@ -194,7 +194,9 @@ public class JobTests : GameTest
         Engine.Run(19.1f);
         Assert.True(spawned == null);
 
-        PlaceOnBit(powerUps[0]);
+        var multiplier = PlaceOnBit(powerUps[0], 5);
+        Engine.Run(12);
+        multiplier.transform.position = Bit.transform.position;
         Engine.Frame();
         Assert.True(Manager.multiplier);
         Assert.NotNull(Find("Multiplier UI"));
