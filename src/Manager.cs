@@ -251,10 +251,7 @@ public class Manager : MonoBehaviour
         InvokeRepeating("SpawnPowerUp", 10, 15);
         StartCoroutine("DifficultyUpdater");
 
-        EnemiesSpawner[] ese;
-        ese = FindObjectsOfType<EnemiesSpawner>();
-
-        foreach (EnemiesSpawner spawner in ese)
+        foreach (EnemiesSpawner spawner in FindObjectsOfType<EnemiesSpawner>())
         {
             spawner.StartSpawn();
         }
@@ -306,10 +303,7 @@ public class Manager : MonoBehaviour
             FindObjectOfType<CameraController>().ShakeCamera(0.1f, 0.3f);
             FindObjectOfType<BitController>().GetComponent<SpriteRenderer>().enabled = false;
 
-            EnemiesSpawner[] alive;
-            alive = FindObjectsOfType<EnemiesSpawner>();
-
-            foreach (EnemiesSpawner spawner in alive)
+            foreach (EnemiesSpawner spawner in FindObjectsOfType<EnemiesSpawner>())
             {
                 spawner.CancelInvoke();
             }
