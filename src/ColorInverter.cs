@@ -68,18 +68,17 @@ public class ColorInverter : MonoBehaviour
             FindObjectOfType<BitController>().GetComponent<TrailRenderer>().startColor = Color.white;
 
             //swap the color of enemy particles and player particles
-            var enemyParticleSystem = enemyParticles.main;
-            var playerParticleSystem = playerParticles.main;
+            var enemyParticlesMain = enemyParticles.main;
+            var playerParticlesMain = playerParticles.main;
             // The colour-over-lifetime gradient comes from the particle system on the enemy
             // sprite's object, not from enemyParticles.
-            var partColor = enemy.GetComponent<ParticleSystem>();
-            var partCol = partColor.colorOverLifetime;
-            Gradient intensity = new Gradient();
+            var colorOverLifetime = enemy.GetComponent<ParticleSystem>().colorOverLifetime;
+            Gradient gradient = new Gradient();
             // A single white colour key, with alpha fading from 1 at birth to 0 at death.
-            intensity.SetKeys(new GradientColorKey[] { new GradientColorKey(Color.white, 1.0f) }, new GradientAlphaKey[] { new GradientAlphaKey(1.0f, 0.0f), new GradientAlphaKey(0.0f, 1.0f) });
-            partCol.color = intensity;
-            enemyParticleSystem.startColor = Color.white;
-            playerParticleSystem.startColor = Color.white;
+            gradient.SetKeys(new GradientColorKey[] { new GradientColorKey(Color.white, 1.0f) }, new GradientAlphaKey[] { new GradientAlphaKey(1.0f, 0.0f), new GradientAlphaKey(0.0f, 1.0f) });
+            colorOverLifetime.color = gradient;
+            enemyParticlesMain.startColor = Color.white;
+            playerParticlesMain.startColor = Color.white;
 
             //swap the entire color scheme (enemies, texts, images, etc)
             enemy.color = Color.white;
@@ -91,7 +90,7 @@ public class ColorInverter : MonoBehaviour
             foreach (var shadow in shadows)
             {
                 // Shadows take the same colour as the text they sit under.
-                shadow.effectColor = new Color(1, 1, 1);
+                shadow.effectColor = Color.white;
             }
             gameTitle.color = Color.white;
             purchaseNoAds.color = Color.white;
@@ -130,18 +129,16 @@ public class ColorInverter : MonoBehaviour
             FindObjectOfType<BitController>().GetComponent<SpriteRenderer>().color = Color.black;
             FindObjectOfType<BitController>().GetComponent<TrailRenderer>().startColor = Color.black;
 
-            var enemyParticleSystem = enemyParticles.main;
-            var playerParticleSystem = playerParticles.main;
-            var partColor = enemy.GetComponent<ParticleSystem>();
-            var partCol = partColor.colorOverLifetime;
-            Gradient intensity = new Gradient();
-            intensity.SetKeys(new GradientColorKey[] { new GradientColorKey(Color.black, 1.0f) }, new GradientAlphaKey[] { new GradientAlphaKey(1.0f, 0.0f), new GradientAlphaKey(0.0f, 1.0f) });
-            partCol.color = intensity;
-            enemyParticleSystem.startColor = Color.black;
-            playerParticleSystem.startColor = Color.black;      
+            var enemyParticlesMain = enemyParticles.main;
+            var playerParticlesMain = playerParticles.main;
+            var colorOverLifetime = enemy.GetComponent<ParticleSystem>().colorOverLifetime;
+            Gradient gradient = new Gradient();
+            gradient.SetKeys(new GradientColorKey[] { new GradientColorKey(Color.black, 1.0f) }, new GradientAlphaKey[] { new GradientAlphaKey(1.0f, 0.0f), new GradientAlphaKey(0.0f, 1.0f) });
+            colorOverLifetime.color = gradient;
+            enemyParticlesMain.startColor = Color.black;
+            playerParticlesMain.startColor = Color.black;      
 
-            // Same value as Color.black.
-            enemy.color = new Color(0, 0, 0, 1);
+            enemy.color = Color.black;
             spinningEnemy.color = Color.black;
             spinningEnemyTwo.color = Color.black;
             longEnemy.color = Color.black;
@@ -149,7 +146,7 @@ public class ColorInverter : MonoBehaviour
             quality.color = Color.black;
             foreach (var shadow in shadows)
             {
-                shadow.effectColor = new Color(0, 0, 0);
+                shadow.effectColor = Color.black;
             }
             gameTitle.color = Color.black;
             purchaseNoAds.color = Color.black;
