@@ -16,14 +16,14 @@ public class SecondEnemySpawner : MonoBehaviour {
 
     public void SpawnLong()
     {
-        int loca = Random.Range(1, 3);
+        int side = Random.Range(1, 3);
 
-        if (loca == 1)
+        if (side == 1)
         {
             transform.position = new Vector2(10, UnityEngine.Random.Range(-2, 3));
             Instantiate(longEnemy, transform.position, transform.rotation);
         }
-        else if (loca == 2)
+        else if (side == 2)
         {
             transform.position = new Vector2(-10, UnityEngine.Random.Range(-2, 3));
             Instantiate(longEnemy, transform.position, transform.rotation);
@@ -34,14 +34,14 @@ public class SecondEnemySpawner : MonoBehaviour {
 
     void SpawnSpinning()
     {
-        int loca = Random.Range(1, 3);
+        int side = Random.Range(1, 3);
 
-        if (loca == 1)
+        if (side == 1)
         {
             transform.position = new Vector2(UnityEngine.Random.Range(-8, 9), -8.5f);
             Instantiate(spinningEnemy, transform.position, transform.rotation);
         }
-        else if (loca == 2)
+        else if (side == 2)
         {
             transform.position = new Vector2(UnityEngine.Random.Range(-8, 9), 8.5f);
             Instantiate(spinningEnemy, transform.position, transform.rotation);
